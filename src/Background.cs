@@ -53,8 +53,8 @@ public class Background : MonoBehaviour
                     spriteRenderers[i, j].transform.position = Vector2.right * BACKGROUND_DISTANCE * (j - 1);
                 }
 
-                // For row 0 this places the tiles at -42.66, 0 and +42.66.
-                if (i < 1)
+                // For column 0 this places the tile at -42.66, so each row stands at -42.66, 0 and +42.66.
+                if (j < 1)
                     spriteRenderers[i, j].transform.position = Vector2.left * BACKGROUND_DISTANCE * (1 - j);
             }
         }
@@ -125,7 +125,7 @@ public class Background : MonoBehaviour
                 }
                 spriteRenderers[i, 2] = temp;
             }
-            if (camera.transform.position.x < middle.transform.position.x - leftBound)
+            if (camera.transform.position.x < middle.transform.position.x + leftBound)
             {
                 // Mirror of the rightward case: the rightmost tile jumps to the left end and the
                 // row rotates right.

@@ -29,6 +29,38 @@ public class BackgroundTests
 	}
 
 	[Fact]
+	public void StartLaysEveryLayerOutHiddenAroundTheMiddleTile()
+	{
+		AssertTiles(-42.66, 0, 42.66);
+		foreach (Background background in manager.backgrounds)
+		{
+			AssertShown(background, false, 0);
+			Assert.Equal(12.44, background.rightBound, 2);
+			Assert.Equal(-12.44, background.leftBound, 2);
+		}
+	}
+
+	[Fact]
+	public void CameraWithinTheBoundsMovesNoTile()
+	{
+		Frames(7);
+		AssertTiles(-42.66, 0, 42.66);
+	}
+
+	[Theory]
+	[InlineData("right", 0, 42.66, 85.32)]
+	[InlineData("left", -85.32, -42.66, 0)]
+	public void CameraPastABoundMovesTheFarTileAfterPointSevenSeconds(string direction, double left, double middle, double right)
+	{
+		Program.Run(direction);
+		Program.Run(direction);
+		Frames(6);
+		AssertTiles(-42.66, 0, 42.66);
+		Frames(1);
+		AssertTiles(left, middle, right);
+	}
+
+	[Fact]
 	public void ShowSpritesShowsEveryTileAtOnce()
 	{
 		manager.backgrounds[1].ShowSprites(true);
