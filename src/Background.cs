@@ -86,9 +86,7 @@ public class Background : MonoBehaviour
     {
         // Looks the pool up by the prefab name, which is the key GetObjects uses in
         // PreparePoolBackground.
-        SpriteRenderer    sprRndr = ObjectPoolingManager.Instance.GetObject(spriteRendererPrefabs[bgPos].name).GetComponent<SpriteRenderer>();
-
-        return sprRndr;
+        return ObjectPoolingManager.Instance.GetObject(spriteRendererPrefabs[bgPos].name).GetComponent<SpriteRenderer>();
     }
     void LateUpdate()
     {
