@@ -140,15 +140,14 @@ public class Background : MonoBehaviour
 
     public void    ShowSprites(bool    show)
     {
-        SpriteRenderer[,]   spriteArray = spriteRenderers;
-        int length = spriteArray.GetLength(0);
-        int num = spriteArray.GetLength(1);
+        int layerCount = spriteRenderers.GetLength(0);
+        int tileCount = spriteRenderers.GetLength(1);
 
-        for (int j = 0; j < length; j++)
+        for (int j = 0; j < layerCount; j++)
         {
-            for (int k = 0; k < num; k++)
+            for (int k = 0; k < tileCount; k++)
             {
-                SpriteRenderer    sprRenderer = spriteArray[j, k];
+                SpriteRenderer    sprRenderer = spriteRenderers[j, k];
 
                 Color color = sprRenderer.color;
                 // Alpha and enabled are set together so an instant change leaves no half-faded
@@ -161,15 +160,14 @@ public class Background : MonoBehaviour
     }
     public void    Fade(bool   show)
     {
-        SpriteRenderer[,]   spriteArray = spriteRenderers;
-        int length = spriteArray.GetLength(0);
-        int num = spriteArray.GetLength(1);
+        int layerCount = spriteRenderers.GetLength(0);
+        int tileCount = spriteRenderers.GetLength(1);
 
-        for (int j = 0; j < length; j++)
+        for (int j = 0; j < layerCount; j++)
         {
-            for (int k = 0; k < num; k++)
+            for (int k = 0; k < tileCount; k++)
             {
-                SpriteRenderer    sprRenderer = spriteArray[j, k];
+                SpriteRenderer    sprRenderer = spriteRenderers[j, k];
 
                 // Stops any running fade on this renderer so opposite tweens do not overlap.
                 sprRenderer.DOKill();
@@ -181,16 +179,11 @@ public class Background : MonoBehaviour
                         // background, not just its own.
                         if (show == false)
                         {
-                            SpriteRenderer[,]   innerArray = spriteRenderers;
-                            int innerLength = innerArray.GetLength(0);
-                            int innerNum = innerArray.GetLength(1);
-
-                            for (int m = 0; m < innerLength; m++)
+                            for (int m = 0; m < layerCount; m++)
                             {
-                                for (int n = 0; n < innerNum; n++)
+                                for (int n = 0; n < tileCount; n++)
                                 {
-                                    SpriteRenderer    innerRenderer = innerArray[m, n];
-                                    innerRenderer.enabled = false;
+                                    spriteRenderers[m, n].enabled = false;
                                 }
                             }
                         }
